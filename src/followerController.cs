@@ -96,7 +96,7 @@ public class followerController : MonoBehaviour
         
 
 
-            if (follower.transform.position.y - lastY > 0 && follower.transform.position.x - lastX < 0)
+            if (follower.transform.position.y - lastY >= 0 && follower.transform.position.x - lastX < 0)
             {
                 tangent += System.Math.PI;
             }
