@@ -80,9 +80,12 @@ public static class hostScene
         {
             Console.WriteLine(gameObject.name + " " + Show(gameObject.transform.position));
             SplineContainer container = gameObject.GetComponent<SplineContainer>();
-            foreach (BezierKnot knot in container ? container.Spline.ToArray() : new BezierKnot[0])
+            if (container)
             {
-                Console.WriteLine("    knot " + Show(container.transform.TransformPoint(knot.Position)));
+                foreach (BezierKnot knot in container.Spline.ToArray())
+                {
+                    Console.WriteLine("    knot " + Show(container.transform.TransformPoint(knot.Position)));
+                }
             }
         }
         Console.WriteLine($"tangent {GameObject.Find("controller").GetComponent<followerController>().tangent:0.###}");
