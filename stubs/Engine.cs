@@ -160,7 +160,8 @@ namespace UnityEngine
         {
             objects.Clear();
             contacts.Clear();
-            Input.Set(new Vector3(), new KeyCode[0]);
+            Input.held.Clear();
+            Input.before.Clear();
         }
 
         internal static void Enter(GameObject gameObject)
@@ -220,7 +221,7 @@ namespace UnityEngine
     public static class Input
     {
         public static Vector3 mousePosition;
-        static HashSet<KeyCode> held = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
+        internal static HashSet<KeyCode> held = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
 
         internal static void Set(Vector3 mouse, KeyCode[] keys)
         {
