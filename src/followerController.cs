@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Splines;
 using UnityEngine.UI;
 using System.IO;
+using System.Globalization;
 
 
 //this is the most important script. It is the main cotroller for moving the followerMesh through the splines if it finds one with child name of "splineN", where N is an integer
@@ -85,8 +86,8 @@ public class followerController : MonoBehaviour
     {
 
         // 0.01 marks "no previous frame", so the heading is skipped until a position has been
-        // recorded.
-        if(lastX !=0.01f && lastY!= 0.01f)
+        // recorded; it is also kept while the follower stands still.
+        if(lastX !=0.01f && lastY!= 0.01f && (follower.transform.position.x != lastX || follower.transform.position.y != lastY))
         {
               // Atan only covers half the circle, so the quadrant is corrected from the signs of
               // dx and dy, then shifted by -PI/2 so that pointing up is 0, and wrapped back above
@@ -211,7 +212,7 @@ public class followerController : MonoBehaviour
                 timeCounter = 0;
                 // Positions are stored relative to the first logged point, along with knot z as
                 // the heading and the travel tangent.
-                dataString += (follower.transform.position.x - firstx) + "," + (follower.transform.position.y-firsty) + "," + knots[currentKnot].Position.z + "," +tangent+"\n";
+                dataString += (follower.transform.position.x - firstx).ToString(CultureInfo.InvariantCulture) + "," + (follower.transform.position.y-firsty).ToString(CultureInfo.InvariantCulture) + "," + knots[currentKnot].Position.z.ToString(CultureInfo.InvariantCulture) + "," +tangent.ToString(CultureInfo.InvariantCulture)+"\n";
                 currentKnot += 1;
 
             }
@@ -284,7 +285,7 @@ public class followerController : MonoBehaviour
 
                     // Swaps axes and scales by 72/5, so a recorded x of 5 becomes y = -72 and a
                     // recorded y of 5 becomes x = 72.
-                    currOutputData +=("\n\t\t\t.splineToSplineHeading(new Pose2d("+(float.Parse(datavalues[1]) / 5*72)+", "+(float.Parse(datavalues[0]) / 5 * -72)+","+datavalues[2]+"),"+datavalues[3] +")");
+                    currOutputData +=("\n\t\t\t.splineToSplineHeading(new Pose2d("+(float.Parse(datavalues[1], CultureInfo.InvariantCulture) / 5*72).ToString(CultureInfo.InvariantCulture)+", "+(float.Parse(datavalues[0], CultureInfo.InvariantCulture) / 5 * -72).ToString(CultureInfo.InvariantCulture)+","+datavalues[2]+"),"+datavalues[3] +")");
                 }
 
             

@@ -13,9 +13,10 @@ public class makeZPositionRotation : MonoBehaviour
     {
         Quaternion currRotation = gameObject.transform.rotation;
 
-        // Writes straight into the quaternion's raw z component, not an Euler angle, so the angle
-        // that results is not the z value in radians.
-        currRotation.z = (float)(gameObject.transform.position.z / System.Math.PI*1.2);
+        // Turns the object about z by the position z in radians: the quaternion's z and w are the
+        // sine and cosine of half that angle.
+        currRotation.z = (float)System.Math.Sin(gameObject.transform.position.z / 2);
+        currRotation.w = (float)System.Math.Cos(gameObject.transform.position.z / 2);
 
         gameObject.transform.rotation = currRotation;
     }

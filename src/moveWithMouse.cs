@@ -68,7 +68,7 @@ public class moveWithMouse : MonoBehaviour
 
                     this.transform.up = lookAtMeDir;
         }
-        else if (onHover() != null)
+        else if (onHover() != null && !onHover().Equals(this.gameObject))
         {
             // When the cursor is over another object this collider shrinks to zero so it cannot
             // take the drag from that object.

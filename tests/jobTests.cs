@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Splines;
 using UnityEngine.UI;
@@ -121,6 +123,8 @@ public class jobTests
         Draw(false, (300, 300), (900, 700), (1500, 300));
         Draw(false, (1500, 300), (1200, 800));
         GameObject.Find("spline1").GetComponent<Text>().text = "time:1";
+        // The shared point turned to the left: the follower shows that heading on arriving there.
+        Frames("1500 300", "1500 300 Mouse1", "1500 300 Mouse1", "1400 300 Mouse1", "1400 300");
         List<int> atEnd0 = new List<int>(), atEnd1 = new List<int>();
         for (int frame = 0; frame < 600; frame++)
         {
@@ -128,6 +132,7 @@ public class jobTests
             if (Distance(Position("endpoint0"), Position("follower(Clone)")) < 1e-3)
             {
                 atEnd0.Add(frame);
+                Assert.Equal(90, GameObject.Find("follower(Clone)").transform.rotation.eulerAngles.z, 1);
             }
             if (Distance(Position("endpoint1"), Position("follower(Clone)")) < 1e-3)
             {
@@ -152,6 +157,8 @@ public class jobTests
         {
             Assert.Contains(tangents, t => Math.Abs(t - expected) < 1e-3);
         }
+        // The follower stands still for a frame when the lap ends.
+        Assert.DoesNotContain(tangents, double.IsNaN);
     }
 
     [Fact]
@@ -160,13 +167,19 @@ public class jobTests
         string home = Directory.CreateTempSubdirectory().FullName;
         string file = Path.Combine(Directory.CreateDirectory(Path.Combine(home, "Desktop")).FullName, "UploadAutoData.java");
         Environment.SetEnvironmentVariable("HOME", home);
-        Draw(false, (300, 300), (900, 700), (1500, 300));
-        Frames("0 0 LeftControl W");
+        // Decimal commas, Ctrl+W held over frames, and a second knot close to the start that is
+        // reached while the follower still stands.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        Draw(false, (300, 300), (330, 300), (1500, 300));
+        Frames("0 0 LeftControl W", "0 0 LeftControl W", "0 0 LeftControl W");
         for (int frame = 0; frame < 100 && !File.Exists(file); frame++)
         {
             Frames("0 0");
         }
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         string java = File.ReadAllText(file);
+        // Straight to the right: x stays 0, y falls and the heading is -PI/2.
+        Assert.Equal(2, Regex.Matches(java, @"\.splineToSplineHeading\(new Pose2d\(0, -\d{1,3}(\.\d+)?,0\),-1\.5707963267948966\)").Count);
         Assert.Contains("public class UploadAutoData extends LinearOpMode", java);
         Assert.Contains("Trajectory traj1 = drive.trajectoryBuilder(startPose)", java);
         Assert.Equal(2, java.Split(".splineToSplineHeading(").Length - 1);
