@@ -36,7 +36,7 @@ public class editSpline : MonoBehaviour
     
         // Knot 0 is read before a second knot is added, so a spline with no knots would throw
         // here.
-        BezierKnot ufoKnot = MySpline.Spline.ToArray()[0];
+        BezierKnot currKnot = MySpline.Spline.ToArray()[0];
 
         // Finds the first free "endpointN" name; the count of existing endpoints tells whether
         // this is the first path.
@@ -66,13 +66,13 @@ public class editSpline : MonoBehaviour
 
                 // Knot positions are local to the spline container, so world positions are
                 // converted through its transform.
-                ufoKnot.Position
+                currKnot.Position
               = (float3)MySpline.transform.
               InverseTransformPoint
              (currEdge.transform.position);
 
 
-            ufoKnot.Rotation = Quaternion.Inverse(MySpline.transform.rotation) *
+            currKnot.Rotation = Quaternion.Inverse(MySpline.transform.rotation) *
            currEdge.transform.rotation;
 
         }
@@ -85,7 +85,7 @@ public class editSpline : MonoBehaviour
 
 
         MySpline.Spline.SetKnot(0,
-       ufoKnot, BezierTangent.Out);
+       currKnot, BezierTangent.Out);
 
 
     }
@@ -98,18 +98,18 @@ public class editSpline : MonoBehaviour
         {
             //### loop through arr and set up the spline points ###
           
-            BezierKnot ufoKnot = MySpline.Spline.ToArray()[arrIndex];
+            BezierKnot currKnot = MySpline.Spline.ToArray()[arrIndex];
 
-            ufoKnot.Position
+            currKnot.Position
           = (float3)MySpline.transform.
           InverseTransformPoint
          (KnotTarget.transform.position);
 
-            ufoKnot.Rotation = Quaternion.Inverse(MySpline.transform.rotation) *
+            currKnot.Rotation = Quaternion.Inverse(MySpline.transform.rotation) *
            KnotTarget.transform.rotation;
 
             MySpline.Spline.SetKnot(arrIndex,
-           ufoKnot, BezierTangent.Out);
+           currKnot, BezierTangent.Out);
 
             if (switchMode)
             {
@@ -162,9 +162,9 @@ public class editSpline : MonoBehaviour
         for (int i = 0; i < edgePointArr.ToArray().Length; i++)
         {
 
-            BezierKnot ufoKnot = MySpline.Spline.ToArray()[i];
+            BezierKnot currKnot = MySpline.Spline.ToArray()[i];
 
-            ufoKnot.Position
+            currKnot.Position
           = (float3)MySpline.transform.
           InverseTransformPoint
          (edgePointArr[i].transform.position);
@@ -172,7 +172,7 @@ public class editSpline : MonoBehaviour
 
 
             MySpline.Spline.SetKnot(i,
-         ufoKnot, BezierTangent.Out);
+         currKnot, BezierTangent.Out);
 
 
         }
