@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.Splines;
 
@@ -67,7 +66,7 @@ public class editSpline : MonoBehaviour
                 // Knot positions are local to the spline container, so world positions are
                 // converted through its transform.
                 currKnot.Position
-              = (float3)MySpline.transform.
+              = MySpline.transform.
               InverseTransformPoint
              (currEdge.transform.position);
 
@@ -101,7 +100,7 @@ public class editSpline : MonoBehaviour
             BezierKnot currKnot = MySpline.Spline.ToArray()[arrIndex];
 
             currKnot.Position
-          = (float3)MySpline.transform.
+          = MySpline.transform.
           InverseTransformPoint
          (KnotTarget.transform.position);
 
@@ -165,7 +164,7 @@ public class editSpline : MonoBehaviour
             BezierKnot currKnot = MySpline.Spline.ToArray()[i];
 
             currKnot.Position
-          = (float3)MySpline.transform.
+          = MySpline.transform.
           InverseTransformPoint
          (edgePointArr[i].transform.position);
 
