@@ -250,14 +250,14 @@ public class followerController : MonoBehaviour
         //remove last blank
         for (int b = 0; b < inputData.Split("\n").Length-1; b++)
         {
-            string thing = inputData.Split("\n")[b];
+            string currLine = inputData.Split("\n")[b];
 
           
         
            
 
 
-                if (thing.Contains("ACTION"))
+                if (currLine.Contains("ACTION"))
                 {
                     // Closes the previous trajectory before each new one except the first; each
                     // trajectory starts at the end of the previous one.
@@ -281,7 +281,7 @@ public class followerController : MonoBehaviour
 
                 else if (b!=1)
                 {
-                    string[] datavalues = thing.Split(",");
+                    string[] datavalues = currLine.Split(",");
 
                     // Swaps axes and scales by 72/5, so a recorded x of 5 becomes y = -72 and a
                     // recorded y of 5 becomes x = 72.
