@@ -37,9 +37,7 @@ public class createBasePrefab : MonoBehaviour
                 if (!keyDownEnter)
                 {
 
-                    GameObject copyPrefab = splinePrefab;
-
-                SplineContainer currentSplineContainer = copyPrefab.GetComponent<SplineContainer>();
+                SplineContainer currentSplineContainer = splinePrefab.GetComponent<SplineContainer>();
 
                    MeshFilter currentMesh = splinePrefab.GetComponent<MeshFilter>();
 
